@@ -6,7 +6,8 @@ namespace 下载必应每日图片
 {
     class Program
     {
-        static string url = @"https://cn.bing.com/HPImageArchive.aspx?format=js&idx=0&n=8&mkt=zh-CN";
+        static string host = Environment.GetEnvironmentVariable("BING_HOST") ?? "https://cn.bing.com";
+        static string url = host + "/HPImageArchive.aspx?format=js&idx=0&n=8&mkt=zh-CN";
         static string zl = "";
 
         static void Main(string[] args)
@@ -73,9 +74,8 @@ namespace 下载必应每日图片
 
             JavaScriptSerializer Serializer = new JavaScriptSerializer();
 
-            // Relative to the working directory, one folder per day; the backslash separator suits
-            // Windows.
-            string savePath = DateTime.Today.ToString("yyyy-MM-dd") + "\\";
+            // Relative to the working directory, one folder per day, ending in the platform's separator.
+            string savePath = DateTime.Today.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
 
             BingImageJson bing2 = Serializer.Deserialize<BingImageJson>(doc);
 
@@ -89,10 +89,10 @@ namespace 下载必应每日图片
             for (int i = 0; i < bing2.images.Length; i++)
             {
                 // The image url field is relative, so the host is prepended.
-                string abc = @"https://cn.bing.com" + bing2.images[i].url;
+                string abc = host + bing2.images[i].url;
 
-                // Characters disallowed in Windows file names are stripped, but ':' is kept and
-                // duplicate captions overwrite each other.
+                // Characters disallowed in Windows file names are stripped; duplicate captions
+                // overwrite each other.
                 string imgName = bing2.images[i].copyright.Replace("/", "")
                                     .Replace("\\", "")
                                     .Replace("|", "")
@@ -100,6 +100,7 @@ namespace 下载必应每日图片
                                     .Replace("*", "")
                                     .Replace("<", "")
                                     .Replace(">", "")
+                                    .Replace(":", "")
                                     .Replace("\"", "") + ".jpg";
 
                 HttpHelper.DownLoadImg(abc, savePath, imgName);

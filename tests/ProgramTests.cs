@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using Xunit;
 
@@ -37,6 +39,47 @@ namespace 下载必应每日图片.Tests
             Assert.Equal(2, output.Split("请输入指令：").Length - 1);
             Assert.Contains("无法解析，请重新输入：", output);
             Assert.Equal(0, exitCode);
+        }
+
+        [Fact]
+        public void OhSavesEachImageInTodaysFolderUnderItsCaption()
+        {
+            string images = Directory.CreateTempSubdirectory().FullName;
+            string workDir = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllBytes(Path.Combine(images, "a: sky?.jpg"), new byte[] { 1, 2, 3 });
+            File.WriteAllBytes(Path.Combine(images, "b*river.jpg"), new byte[] { 4, 5 });
+            string host = "http://127.0.0.1:" + FreePort();
+            var archive = new ProcessStartInfo("dotnet", new[] { Path.Combine(AppContext.BaseDirectory, "ImageArchive.dll"), host + "/", images })
+            {
+                RedirectStandardOutput = true,
+            };
+            using var server = Process.Start(archive);
+            try
+            {
+                server.StandardOutput.ReadLine();
+                var (output, exitCode) = Run("oh\n\n", workDir, host);
+
+                Assert.Contains("下载完毕，保存路径：", output);
+                string today = Path.Combine(workDir, DateTime.Today.ToString("yyyy-MM-dd"));
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(today, "a sky.jpg")));
+                Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Path.Combine(today, "briver.jpg")));
+                Assert.Equal(0, exitCode);
+            }
+            finally
+            {
+                server.Kill();
+                Directory.Delete(images, true);
+                Directory.Delete(workDir, true);
+            }
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
     }
 }
