@@ -42,6 +42,7 @@ namespace 下载必应每日图片
                 case "oh":
                     Console.WriteLine("下载中...");
                     string savePath = GetImage();
+                    if (savePath == null) break;
                     Console.WriteLine("下载完毕，保存路径：" + savePath);
                     Console.WriteLine("按回车键退出");
                     Console.Read();
@@ -62,13 +63,12 @@ namespace 下载必应每日图片
         static string GetImage(string idx = "8", string n = "0", string mkt = "zh-CN")
         {
             string doc = HttpHelper.GetDocumentText(url, "utf-8");
-            // After the retry returns, execution continues with a null doc, so deserialization
-            // still runs on it.
             if (doc == null)
             {
                 Console.Write("下载失败，请重新输入：");
                 zl = Console.ReadLine();
                 PanDuanZhiLing(zl);
+                return null;
             }
 
 

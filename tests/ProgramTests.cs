@@ -73,6 +73,16 @@ namespace 下载必应每日图片.Tests
             }
         }
 
+        [Fact]
+        public void FailedArchiveRequestAsksAgainAndEndsCleanly()
+        {
+            var (output, exitCode) = Run("oh\ntc\n", bingHost: "http://127.0.0.1:" + FreePort());
+
+            Assert.Contains("下载失败，请重新输入：", output);
+            Assert.DoesNotContain("下载完毕", output);
+            Assert.Equal(0, exitCode);
+        }
+
         static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
