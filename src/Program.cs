@@ -38,6 +38,7 @@ namespace 下载必应每日图片
                     PanDuanZhiLing(zl);
                     break;
                 case "tc":
+                case null:
                     return;
                 case "oh":
                     Console.WriteLine("下载中...");
