@@ -71,9 +71,9 @@ namespace 下载必应每日图片
             {
                 // If the URL has no dot, LastIndexOf gives -1 and Substring throws; a query string
                 // after the extension falls through to ".png".
-                int a = imgUrl.LastIndexOf(".");
-                string b = imgUrl.Substring(a);
-                switch (b)
+                int dotIndex = imgUrl.LastIndexOf(".");
+                string extension = imgUrl.Substring(dotIndex);
+                switch (extension)
                 {
                     case ".gif":
                         result = ".gif";

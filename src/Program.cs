@@ -78,7 +78,7 @@ namespace 下载必应每日图片
             // Relative to the working directory, one folder per day, ending in the platform's separator.
             string savePath = DateTime.Today.ToString("yyyy-MM-dd") + Path.DirectorySeparatorChar;
 
-            BingImageJson bing2 = Serializer.Deserialize<BingImageJson>(doc);
+            BingImageJson bing = Serializer.Deserialize<BingImageJson>(doc);
 
             if (!Directory.Exists(savePath)) //如果不存在就创建路径
             {
@@ -87,14 +87,14 @@ namespace 下载必应每日图片
 
 
             // One download per entry; the request asks for eight, so at most eight files.
-            for (int i = 0; i < bing2.images.Length; i++)
+            for (int i = 0; i < bing.images.Length; i++)
             {
                 // The image url field is relative, so the host is prepended.
-                string abc = host + bing2.images[i].url;
+                string imgUrl = host + bing.images[i].url;
 
                 // Characters disallowed in Windows file names are stripped; duplicate captions
                 // overwrite each other.
-                string imgName = bing2.images[i].copyright.Replace("/", "")
+                string imgName = bing.images[i].copyright.Replace("/", "")
                                     .Replace("\\", "")
                                     .Replace("|", "")
                                     .Replace("?", "")
@@ -104,7 +104,7 @@ namespace 下载必应每日图片
                                     .Replace(":", "")
                                     .Replace("\"", "") + ".jpg";
 
-                HttpHelper.DownLoadImg(abc, savePath, imgName);
+                HttpHelper.DownLoadImg(imgUrl, savePath, imgName);
             }
             return savePath;
         }
