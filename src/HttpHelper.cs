@@ -28,13 +28,11 @@ namespace 下载必应每日图片
                 // throws and is swallowed, yielding null.
                 StreamReader sr = new StreamReader(stream, Encoding.GetEncoding(encod));
 
-                string strHiml = sr.ReadToEnd();
+                htmlCode = sr.ReadToEnd();
 
                 sr.Close();
                 stream.Close();
                 resp.Close();
-
-                htmlCode = strHiml;
             }
             catch (System.Exception)
             {
@@ -67,7 +65,7 @@ namespace 下载必应每日图片
         public static string GetImgType(string imgUrl)
         {
             string result = string.Empty;
-            if (imgUrl != null && imgUrl.ToString().Length > 0)
+            if (imgUrl != null && imgUrl.Length > 0)
             {
                 // If the URL has no dot, LastIndexOf gives -1 and Substring throws; a query string
                 // after the extension falls through to ".png".
